@@ -966,7 +966,7 @@ public class GamePlayOnet : MonoBehaviour
     /// </summary>
     void AutoMoveDirection(Vector2 pos1,Vector2 pos2)
     {
-        if (curLevel.directionType == LevelDetail.DirectionMove.DynamicNoMove)
+        if (curLevel.directionType == LevelDetail.DirectionMove.None)
         {
             return;
         }
