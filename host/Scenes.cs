@@ -40,7 +40,7 @@ namespace GameHost
                     indexStart = 0,
                     indexEnd = Math.Min(35, 11 + 2 * i),
                     maxTime = 1f + i * 0.5f,
-                    bonnusTimes = 4f + i,
+                    bonnusTimes = 20f + 2f * i,
                 };
             }
             return levels;

@@ -124,7 +124,7 @@ public class GamePlayOnet : MonoBehaviour
             if (lastTimeSwap > TIME_RESEARCH)
             {
                 lastTimeSwap = 0;
-                if (!IsSearchAllItem(false))
+                if (!IsSearchAllItem(false) && listItems.GetComponentsInChildren<ItemScript>().Length > 0)
                 {
                     ButtonClickSwap();
                 }                
@@ -498,6 +498,7 @@ public class GamePlayOnet : MonoBehaviour
 		curLevel.indexStart = listLevel [idx].indexStart;
 		curLevel.indexEnd = listLevel [idx].indexEnd;
 		curLevel.maxTime = listLevel [idx].maxTime;
+        curLevel.bonnusTimes = listLevel[idx].bonnusTimes;
         curLevel.directionType = listLevel[idx].directionType;//Auto Drop to Direction
         idxTestLevel = curLevel.level;
         if (hudGame.mode == 0)
