@@ -87,6 +87,9 @@ namespace GameHost
                 PlayerLoop.Frame(FrameTime);
                 if (i < frames && i % (int)Math.Round(1 / FrameTime) == 0) PrintSliders();
             }
+            // A scene loaded in the last frame is shown after its own first frame, as the engine
+            // draws it.
+            if (PlayerLoop.SceneFrames == 0 && !PlayerLoop.quit) PlayerLoop.Frame(FrameTime);
             if (PlayerLoop.quit) Ended = true;
             PrintScreen();
         }

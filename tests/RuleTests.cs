@@ -28,7 +28,8 @@ namespace Tests
             Assert.Null(GameHost.Host.FindTile(r2, c2));
         }
 
-        /// Direction 1 (BotToTop) is the job test's.
+        /// Level i drifts by direction i (1, BotToTop, is the job test's). The board has the pair at
+        /// (2,3) and (2,4) and a diagonal pattern of other tiles.
         [Theory]
         [InlineData(2, ". 6 . . 9 .|. . . . . 0|21 . . . . .|. 12 33 . 15 .")]
         [InlineData(3, ". 6 . . 9 .|. . 33 . . 0|21 . . . . .|. 12 . . 15 .")]
@@ -54,7 +55,6 @@ namespace Tests
             Session.Game(level, board).Do("tap 2 3", "tap 2 4");
             Assert.Equal(expected, string.Join("|", Session.Rows()));
         }
-    
 
         [Fact]
         public void MatchWithinTwoSecondsAddsComboBonus()

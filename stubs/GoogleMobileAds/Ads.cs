@@ -68,6 +68,7 @@ namespace GoogleMobileAds.Api
             if (string.IsNullOrEmpty(adUnitId))
             {
                 loaded = false;
+                Debug.Log("ads: reward video failed to load");
                 OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
                 return;
             }

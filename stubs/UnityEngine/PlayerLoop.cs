@@ -35,6 +35,9 @@ namespace UnityEngine
 
         public static string SceneName { get; private set; }
 
+        /// Frames run since the current scene was loaded.
+        public static int SceneFrames { get; private set; }
+
         public static void Reset()
         {
             foreach (GameObject o in objects) o.IsDestroyed = true;
@@ -67,6 +70,7 @@ namespace UnityEngine
             Debug.Log("load " + scenes[index].Key);
             Application.loadedLevel = index;
             SceneName = scenes[index].Key;
+            SceneFrames = 0;
             scenes[index].Value();
         }
 
@@ -78,6 +82,7 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             frame++;
+            SceneFrames++;
             elapsed += deltaTime;
             Time.deltaTime = deltaTime;
             Time.time = (float)elapsed;
