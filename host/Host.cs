@@ -1,6 +1,7 @@
 // The console host: it plays the engine's part. It loads 0.Loading, takes the commands wait,
 // click, tap, key and quit, runs frames, and prints the screen as text after each command.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -156,6 +157,10 @@ namespace GameHost
             GamePlayOnet game = PlayerLoop.All<GamePlayOnet>().FirstOrDefault();
             if (game == null || !game.listItems.gameObject.activeInHierarchy) return;
             LevelDetail level = game.listLevel[game.idxTestLevel];
+            // One pass over the world, not one per cell; the first tile at a place wins, as in FindTile.
+            Dictionary<(int, int), ItemScript> tiles = new Dictionary<(int, int), ItemScript>();
+            foreach (ItemScript tile in PlayerLoop.All<ItemScript>().Where(t => t.gameObject.activeInHierarchy))
+                tiles.TryAdd(((int)tile.GetPos().x, (int)tile.GetPos().y), tile);
             s.Append("    ");
             for (int c = 1; c <= level.col; c++) s.Append(c.ToString().PadLeft(3) + " ");
             s.AppendLine();
@@ -164,8 +169,7 @@ namespace GameHost
                 s.Append(r.ToString().PadLeft(3) + " ");
                 for (int c = 1; c <= level.col; c++)
                 {
-                    ItemScript t = FindTile(r, c);
-                    if (t == null)
+                    if (!tiles.TryGetValue((r, c), out ItemScript t))
                     {
                         s.Append("  . ");
                         continue;
