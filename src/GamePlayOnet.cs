@@ -743,6 +743,7 @@ public class GamePlayOnet : MonoBehaviour
     public void AddLifeRewardVideo()
     {
         hudGame.swap++;
+        ShowHUD();
         rewardWindow.txtNotification.text = "You have just been awarded a life";
     }
     #endregion

@@ -155,8 +155,9 @@ namespace Tests
             Assert.Contains("txtNotification: \n", text);
             Assert.Contains("buttons: Pause Search Swap Reward Watch Close", text);
             Session.Find<RewardAds>().rewardUnitId = string.Empty;
-            Assert.Contains("txtNotification: You have just been awarded a life", s.Do("click Watch"));
-            Assert.Equal(6, Session.Play.hudGame.swap);
+            text = s.Do("click Watch");
+            Assert.Contains("txtNotification: You have just been awarded a life", text);
+            Assert.Contains("txtswap: 6", text);
             Assert.Contains("txtNotification: Video is loading...You can't watch it!", s.Do("click Watch"));
             Assert.Equal(6, Session.Play.hudGame.swap);
             float before = Session.Play.hudGame.timeLine.value;
