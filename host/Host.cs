@@ -122,6 +122,16 @@ namespace GameHost
                 && t.GetPos().x == row && t.GetPos().y == col);
         }
 
+        /// The active tiles by map row and column, in one pass over the world, not one per cell;
+        /// the first tile at a place wins, as in FindTile.
+        public static Dictionary<(int, int), ItemScript> Tiles()
+        {
+            Dictionary<(int, int), ItemScript> tiles = new Dictionary<(int, int), ItemScript>();
+            foreach (ItemScript tile in PlayerLoop.All<ItemScript>().Where(t => t.gameObject.activeInHierarchy))
+                tiles.TryAdd(((int)tile.GetPos().x, (int)tile.GetPos().y), tile);
+            return tiles;
+        }
+
         /// During a wait, each whole second: the time and the active sliders.
         void PrintSliders()
         {
@@ -157,10 +167,7 @@ namespace GameHost
             GamePlayOnet game = PlayerLoop.All<GamePlayOnet>().FirstOrDefault();
             if (game == null || !game.listItems.gameObject.activeInHierarchy) return;
             LevelDetail level = game.listLevel[game.idxTestLevel];
-            // One pass over the world, not one per cell; the first tile at a place wins, as in FindTile.
-            Dictionary<(int, int), ItemScript> tiles = new Dictionary<(int, int), ItemScript>();
-            foreach (ItemScript tile in PlayerLoop.All<ItemScript>().Where(t => t.gameObject.activeInHierarchy))
-                tiles.TryAdd(((int)tile.GetPos().x, (int)tile.GetPos().y), tile);
+            Dictionary<(int, int), ItemScript> tiles = Tiles();
             s.Append("    ");
             for (int c = 1; c <= level.col; c++) s.Append(c.ToString().PadLeft(3) + " ");
             s.AppendLine();

@@ -62,11 +62,12 @@ namespace Tests
         public static string[] Rows()
         {
             LevelDetail level = Play.listLevel[Play.idxTestLevel];
+            Dictionary<(int, int), ItemScript> tiles = Host.Tiles();
             List<string> rows = new List<string>();
             for (int r = level.row; r >= 1; r--)
             {
-                rows.Add(string.Join(" ", Enumerable.Range(1, level.col).Select(c => Host.FindTile(r, c))
-                    .Select(t => t == null ? "." : t.name)));
+                rows.Add(string.Join(" ", Enumerable.Range(1, level.col)
+                    .Select(c => tiles.TryGetValue((r, c), out ItemScript t) ? t.name : ".")));
             }
             return rows.ToArray();
         }
