@@ -22,8 +22,9 @@ public class ItemScript : MonoBehaviour
 	public UISprite sprite;//hien thi cai hinh anh cua qua anh trong inpha 
 
 	/// <summary>
-	/// Set on press and cleared only in OnClick. A repeated OnPress before the click therefore
-	/// reports this tile to GamePlayOnet once, not twice.
+	/// Set on press and cleared on release, which comes whether or not a click follows (a drag off
+	/// the tile ends with no click). A repeated press before the release therefore reports this
+	/// tile to GamePlayOnet once, not twice.
 	/// </summary>
 	private bool isPressed;//click 2 lan se bi loi , chi truyen 1 lan thi dung o ham OnPress
 
@@ -41,10 +42,11 @@ public class ItemScript : MonoBehaviour
 		return pos;
 	}
 	
-	void OnPress()
+	void OnPress(bool isDown)
 	{
-        if (isPressed) return;
-        isPressed = true;
+        if (isPressed == isDown) return;
+        isPressed = isDown;
+        if (!isDown) return;
 		ToggleSelected (true);
 		GamePlayOnet.instance.SelectOneItem (this.gameObject);
 	}

@@ -47,6 +47,13 @@ namespace Tests
             Assert.Equal(". . 6 1 3 .", Session.Rows()[3]);
             Assert.Contains("sprites: spriteItem effect effect\n", s.Do("wait 0.3"));
             Assert.DoesNotContain("effect", s.Do("wait 0.8"));
+
+            // Pressed, then released off the tile: no click follows, and the tile still answers.
+            GameObject dragged = GameHost.Host.FindTile(1, 3).gameObject;
+            dragged.SendMessage("OnPress", true);
+            dragged.SendMessage("OnPress", false);
+            s.Do("tap 2 2", "tap 1 3", "tap 2 3");
+            Assert.Equal(". . . 1 3 .", Session.Rows()[3]);
         }
 
         [Fact]
