@@ -1,4 +1,5 @@
 using UnityEngine;
+using GoogleMobileAds.Api;
 [System.Serializable]
 public class HightScore
 {
@@ -100,8 +101,10 @@ public class StartMenuManagerStar : MonoBehaviour {
 	//click exit game
 	public void BtnClickExit()
 	{
-        RewardAds.instance.ShowRewardVideo();
-        Application.Quit();
+        // The video plays to its close before the app quits; with none loaded it quits at once.
+        RewardBasedVideoAd.Instance.OnAdClosed += (sender, args) => Application.Quit();
+        if (!RewardAds.instance.ShowRewardVideo())
+            Application.Quit();
 	}
 	//click on sound on/off
 	public void BtnClickSound()
