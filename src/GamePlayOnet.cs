@@ -150,6 +150,8 @@ public class GamePlayOnet : MonoBehaviour
         {
             FillMap(true);
             LoadAllDataMap();
+            // A board saved after its last pair and before the win check is empty: check it again.
+            StartCoroutine(CheckWin());
         }
         else
         {
@@ -463,12 +465,17 @@ public class GamePlayOnet : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for the removal effects, then counts the remaining tiles. Because &amp;&amp; binds
-    /// tighter than ||, isPause only guards the Length==0 case.
+    /// Waits for the removal effects and for play to resume after a pause, then counts the
+    /// remaining tiles. Because &amp;&amp; binds tighter than ||, isPause only guards the
+    /// Length==0 case.
     /// </summary>
     IEnumerator CheckWin()
     {
         yield return new WaitForSeconds(3f);
+        while (isPause)
+        {
+            yield return null;
+        }
         ItemScript[] list = listItems.GetComponentsInChildren<ItemScript>();
         if (list == null || list.Length == 0 && !isPause)
         {
@@ -821,7 +828,7 @@ public class GamePlayOnet : MonoBehaviour
     {
         yield return new WaitForSeconds(TIME_RESEARCH);
         Debug.Log("Recheck swap again!");
-        if (!IsSearchAllItem(false))
+        if (!IsSearchAllItem(false) && listItems.GetComponentsInChildren<ItemScript>().Length > 0)
         {
             ButtonClickSwap();
         }

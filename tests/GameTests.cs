@@ -75,6 +75,12 @@ namespace Tests
             Assert.Equal(new[] { 1, 10, 3, 3, 1, 10 }, new[] { "PassLevel", "Score", "Search", "Swap", "BestPassLevel", "BestScore" }.Select(PlayerPrefs.GetInt));
             Assert.Contains("txtlevel: 2/15\ntxtsearch: 3\ntxtswap: 3", s.Do("click Next", "wait 3.5"));
 
+            // Paused before the win check, in the game or through Home and the menu's Continue.
+            s = Session.Game(1, OnePair);
+            Assert.Contains("txtTitle: Completed Level 2", s.Do("tap 1 1", "tap 1 2", "click Pause", "wait 3.1", "click Continue", "wait 0.1"));
+            s = Session.Game(1, OnePair);
+            Assert.Contains("txtTitle: Completed Level 2", s.Do("tap 1 1", "tap 1 2", "click Pause", "click Home", "wait 0.1", "click Continue", "wait 6.6"));
+
             s = Session.Game(14, new[] { "0 0 . . . . . . . ." }.Concat(Enumerable.Repeat(". . . . . . . . . .", 5)).ToArray());
             text = s.Do("tap 6 1", "tap 6 2", "wait 3.1");
             Assert.Contains("txtTitle: Completed Game", text);
@@ -147,6 +153,7 @@ namespace Tests
             Assert.Equal(Sorted(board), Sorted(Session.Rows()));
 
             Assert.Contains("buttons: Home", Session.Game(0, board, 5, 0).Do("click Swap"));
+            Assert.Contains("txtTitle: Completed Level 1", Session.Game(0, OnePair, 5, 1).Do("click Swap", "tap 1 1", "tap 1 2", "wait 3.1"));
 
             s = Session.Game(0, new[] { "0 1 . . . .", "1 0 . . 2 2", ". . . . . .", ". . . . . ." });
             Assert.DoesNotContain("levelSwap", s.Do("tap 3 5", "tap 3 6", "wait 2.9"));
