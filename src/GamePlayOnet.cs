@@ -465,9 +465,8 @@ public class GamePlayOnet : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for the removal effects and for play to resume after a pause, then counts the
-    /// remaining tiles. Because &amp;&amp; binds tighter than ||, isPause only guards the
-    /// Length==0 case.
+    /// Waits for the removal effects and for play to resume after a pause, then completes the
+    /// level when no tile is left.
     /// </summary>
     IEnumerator CheckWin()
     {
@@ -477,7 +476,7 @@ public class GamePlayOnet : MonoBehaviour
             yield return null;
         }
         ItemScript[] list = listItems.GetComponentsInChildren<ItemScript>();
-        if (list == null || list.Length == 0 && !isPause)
+        if (list == null || list.Length == 0)
         {
             ShowCompletedGame();
         }
